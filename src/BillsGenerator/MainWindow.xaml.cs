@@ -176,16 +176,12 @@ namespace BillsGenerator
                                 // 13 digits, for example "1234567810113".
                                 BillNumber = cBill + billNumberCodeDigit;
 
-                                // Only the first four characters are weighted, 5, 4, 3, 2 from the
-                                // left. An empty amount leaves three characters, and Substring(3,
-                                // 1) then throws. Example: amount 2, year 3, period 05 gives
+                                // Every character is weighted, 2 to 7 from the rightmost digit and
+                                // then repeating, whatever the length of the amount. Example:
+                                // amount 2, year 3, period 05 gives
                                 // "2305"; the sum is 32, 32 % 11 = 10, and the digit is 1.
                                 string cPaymentF = amount + yearCode + doreCode;
-                                cdBillPaymentF =
-                                     ((Int64.Parse(cPaymentF.Substring(3, 1)) * 2) +
-                                     (Int64.Parse(cPaymentF.Substring(2, 1)) * 3) +
-                                     (Int64.Parse(cPaymentF.Substring(1, 1)) * 4) +
-                                     (Int64.Parse(cPaymentF.Substring(0, 1)) * 5)) % 11;
+                                cdBillPaymentF = WeightedSum(cPaymentF) % 11;
 
                                 if (cdBillPaymentF == 0 || cdBillPaymentF == 1)
                                 {
@@ -200,30 +196,12 @@ namespace BillsGenerator
 
                                 // The bill number must be finished first, because the second
                                 // payment digit covers it as well. With a one-digit amount this is
-                                // 13 + 5 = 18 characters. Longer amounts make it longer, and only
-                                // the first 18 are weighted.
+                                // 13 + 5 = 18 characters. Longer amounts make it longer, and every
+                                // character is weighted.
                                 string cPaymentS = BillNumber + PaymentNumberF;
                                 // Same weighting as the bill number. Example: "123456781011323051"
                                 // sums to 249, and 249 % 11 = 7, so the digit is 11 - 7 = 4.
-                                cdBillPaymentS =
-                                ((Int64.Parse(cPaymentS.Substring(17, 1)) * 2) +
-                                 (Int64.Parse(cPaymentS.Substring(16, 1)) * 3) +
-                                 (Int64.Parse(cPaymentS.Substring(15, 1)) * 4) +
-                                 (Int64.Parse(cPaymentS.Substring(14, 1)) * 5) +
-                                 (Int64.Parse(cPaymentS.Substring(13, 1)) * 6) +
-                                 (Int64.Parse(cPaymentS.Substring(12, 1)) * 7) +
-                                 (Int64.Parse(cPaymentS.Substring(11, 1)) * 2) +
-                                 (Int64.Parse(cPaymentS.Substring(10, 1)) * 3) +
-                                 (Int64.Parse(cPaymentS.Substring(9, 1)) * 4) +
-                                 (Int64.Parse(cPaymentS.Substring(8, 1)) * 5) +
-                                 (Int64.Parse(cPaymentS.Substring(7, 1)) * 6) +
-                                 (Int64.Parse(cPaymentS.Substring(6, 1)) * 7) +
-                                 (Int64.Parse(cPaymentS.Substring(5, 1)) * 2) +
-                                 (Int64.Parse(cPaymentS.Substring(4, 1)) * 3) +
-                                 (Int64.Parse(cPaymentS.Substring(3, 1)) * 4) +
-                                 (Int64.Parse(cPaymentS.Substring(2, 1)) * 5) +
-                                 (Int64.Parse(cPaymentS.Substring(1, 1)) * 6) +
-                                 (Int64.Parse(cPaymentS.Substring(0, 1)) * 7)) % 11;
+                                cdBillPaymentS = WeightedSum(cPaymentS) % 11;
 
                                 if (cdBillPaymentS == 0 || cdBillPaymentS == 1)
                                 {
@@ -423,11 +401,7 @@ namespace BillsGenerator
                 BillNumber = cBill + billNumberCodeDigit;
 
                 string cPaymentF = amount + yearCode + doreCode;
-                cdBillPaymentF =
-                    ((Int64.Parse(cPaymentF.Substring(3, 1)) * 2) +
-                     (Int64.Parse(cPaymentF.Substring(2, 1)) * 3) +
-                     (Int64.Parse(cPaymentF.Substring(1, 1)) * 4) +
-                     (Int64.Parse(cPaymentF.Substring(0, 1)) * 5)) % 11;
+                cdBillPaymentF = WeightedSum(cPaymentF) % 11;
 
                 if (cdBillPaymentF == 0 || cdBillPaymentF == 1)
                 {
@@ -441,25 +415,7 @@ namespace BillsGenerator
                 PaymentNumberF = cPaymentF + paymentNumberCodeDigitF;
 
                 string cPaymentS = BillNumber + PaymentNumberF;
-                cdBillPaymentS =
-                ((Int64.Parse(cPaymentS.Substring(17, 1)) * 2) +
-                 (Int64.Parse(cPaymentS.Substring(16, 1)) * 3) +
-                 (Int64.Parse(cPaymentS.Substring(15, 1)) * 4) +
-                 (Int64.Parse(cPaymentS.Substring(14, 1)) * 5) +
-                 (Int64.Parse(cPaymentS.Substring(13, 1)) * 6) +
-                 (Int64.Parse(cPaymentS.Substring(12, 1)) * 7) +
-                 (Int64.Parse(cPaymentS.Substring(11, 1)) * 2) +
-                 (Int64.Parse(cPaymentS.Substring(10, 1)) * 3) +
-                 (Int64.Parse(cPaymentS.Substring(9, 1)) * 4) +
-                 (Int64.Parse(cPaymentS.Substring(8, 1)) * 5) +
-                 (Int64.Parse(cPaymentS.Substring(7, 1)) * 6) +
-                 (Int64.Parse(cPaymentS.Substring(6, 1)) * 7) +
-                 (Int64.Parse(cPaymentS.Substring(5, 1)) * 2) +
-                 (Int64.Parse(cPaymentS.Substring(4, 1)) * 3) +
-                 (Int64.Parse(cPaymentS.Substring(3, 1)) * 4) +
-                 (Int64.Parse(cPaymentS.Substring(2, 1)) * 5) +
-                 (Int64.Parse(cPaymentS.Substring(1, 1)) * 6) +
-                 (Int64.Parse(cPaymentS.Substring(0, 1)) * 7)) % 11;
+                cdBillPaymentS = WeightedSum(cPaymentS) % 11;
 
                 if (cdBillPaymentS == 0 || cdBillPaymentS == 1)
                 {
@@ -486,6 +442,20 @@ namespace BillsGenerator
                 #endregion
 
             }
+        }
+
+        /// <summary>
+        /// Sums the digits of the string, weighted 2 to 7 from the rightmost digit and then
+        /// repeating; the caller takes the sum mod 11.
+        /// </summary>
+        private static long WeightedSum(string digits)
+        {
+            long sum = 0;
+            for (int i = 0; i < digits.Length; i++)
+            {
+                sum += Int64.Parse(digits.Substring(digits.Length - 1 - i, 1)) * (2 + i % 6);
+            }
+            return sum;
         }
 
         /// <summary>
