@@ -77,10 +77,9 @@ namespace BillsGenerator
 
             amount = txtAmount.Text;
 
-            // Empty text throws FormatException here. Counts above 32767 throw OverflowException
-            // before the multi-bill branch is reached. A count of 0 matches neither branch, so the
-            // click does nothing.
-            if (Int16.Parse(txtCount.Text) == 1 )
+            // Empty text throws FormatException here. A count of 0 falls to the multi-bill
+            // branch, whose > 0 check shows the message.
+            if (Int32.Parse(txtCount.Text) == 1 )
             {
 
                 if (Int64.Parse(txtCount.Text) > 0)
@@ -244,7 +243,7 @@ namespace BillsGenerator
 
 
             }
-            else if (Int32.Parse(txtCount.Text) > 1)
+            else
             {
                 #endregion Validation
 
@@ -309,13 +308,13 @@ namespace BillsGenerator
                                 // after they are all assigned.
                                 ThreadBills = new Thread(BillsGenerator);
                                 ThreadBills.Start();
+                                // Waiting for the worker lets the boxes show the last bill written
+                                // and the message come after the whole file.
+                                ThreadBills.Join();
 
                                 txtBills.Text = BillNumber;
                                 txtPayment.Text = PaymentNumber;
 
-                                // The thread is not joined. The message follows a fixed one-second
-                                // pause whether or not writing has finished.
-                                Thread.Sleep(1000);
                                 MessageBox.Show("قبوض تولید شده در فایل ذخیره گردید", "قبض", MessageBoxButton.OK, MessageBoxImage.Information);
                                 // Resetting to 1 makes the next click take the single-bill branch.
                                 txtCount.Text = "1";
