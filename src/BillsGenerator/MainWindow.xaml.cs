@@ -77,9 +77,11 @@ namespace BillsGenerator
 
             amount = txtAmount.Text;
 
-            // Empty text throws FormatException here. A count of 0 falls to the multi-bill
-            // branch, whose > 0 check shows the message.
-            if (Int32.Parse(txtCount.Text) == 1 )
+            // Empty text, or a number too large for Int32, leaves count at 0. Like a count of 0 it
+            // falls to the multi-bill branch, whose > 0 check shows the message.
+            int count;
+            Int32.TryParse(txtCount.Text, out count);
+            if (count == 1 )
             {
 
                 if (Int64.Parse(txtCount.Text) > 0)
@@ -249,7 +251,7 @@ namespace BillsGenerator
 
                 #region Multiple Generator
 
-                if (Int64.Parse(txtCount.Text) > 0)
+                if (count > 0)
                 {
                     if (txtdoreCode.Text.ToString().Length == 2)
                     {
